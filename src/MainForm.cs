@@ -10,7 +10,7 @@ namespace VelroZo
 {
 	public class MainForm : Form
 	{
-		private static string progdir =  "";
+		private static string progdir =  AppDomain.CurrentDomain.BaseDirectory;
 
 		internal static byte  ProgramNumber     =  0;
 		internal static byte  OldProgramNumber  =  0;
@@ -1180,10 +1180,10 @@ namespace VelroZo
 		int k  =  (int)(widpi/b);
 		int c;
 
-			// Both images are loaded on every paint whatever the skin, from the working folder
-			// because progdir is empty; a missing file throws.
-			Image airloop  =  new Bitmap(progdir + "\\airloop13.jpg");
-			Image backgrou =  new Bitmap(progdir + "\\back01.jpg");
+			// Both images are loaded on every paint whatever the skin, from the program's own
+			// folder; a missing file throws.
+			Image airloop  =  new Bitmap(Path.Combine(progdir, "airloop13.jpg"));
+			Image backgrou =  new Bitmap(Path.Combine(progdir, "back01.jpg"));
 
 		    if (skin == 1)
 			{
@@ -1198,7 +1198,7 @@ namespace VelroZo
 			}
 
 			//Button Turn off Sounds
-			Image imaoff = new Bitmap(progdir + "\\soundoff.bmp");
+			Image imaoff = new Bitmap(Path.Combine(progdir, "soundoff.bmp"));
 			Rectangle roff = new Rectangle(xpi+widpi-42, ypi+heipi + 6, 36, 36);
 			gpi.FillRectangle(sbcontrol, roff);
 			Rectangle rect = new Rectangle(xpi+widpi-40 , ypi+heipi + 8, 32, 32);
