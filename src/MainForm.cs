@@ -44,7 +44,7 @@ namespace VelroZo
 		internal static int   RhythmGridHeight   =  150;
 		internal static int   colpix  =   14;
 		internal static int   prewo   =   90;   //  Preview-Width
-		internal static int   colswo  =   60;
+		internal static int   colswo  =  128;   //  8 bars (Bars-Display maximum) of 16 Tics
 		internal static int   linheiwo =   22;
 		internal static int   linswo  =    8;
 
@@ -550,8 +550,7 @@ namespace VelroZo
 			if ((nut - StartTime - checks * thzeit) > thzeit) 
 			{
 				// Wrap point of the loop: bars times TicksPerBeat, so 4 bars give 64 steps.
-				// RhythmPattern has only colswo (60) columns, so any value above 60 reads past the
-				// array in the loop below.
+				// RhythmPattern has colswo (128) columns, enough for the 8 bars at most.
 				tic16 = (int) (barsdisplay * TicksPerBeat);
 
 				// Only the drum channel advances TickCounter; checks still counts up, so time
@@ -712,7 +711,7 @@ namespace VelroZo
 								if((p-1) % 2 == 1)  
 								{
 									cyt =  cranke;
-									// A column of 60 or more from the file indexes past the grid.
+									// A column of 128 or more from the file indexes past the grid.
 									RhythmPattern[l,co] = cyt;	
 								}
 							}
@@ -1319,7 +1318,6 @@ namespace VelroZo
 
 			// empty  Rhythms init because of remarking !!!
 			for(int liny =  0; liny < colswo; liny++) RhythmPattern[0,liny] =  0;
-			// With 8 bars this writes column 112, past the 60 columns.
 			for(int linx =  0; linx < barsdisplay; linx++) RhythmPattern[0,linx*TicksPerBeat] =  1;
 			// Bassdrum always Beat1
 			RhythmPattern[1,0] =  1;
