@@ -915,6 +915,8 @@ namespace VelroZo
 		{
 			// Trackbar 0..3 maps to octave 1..4 of the keyboard.
 			octpi =  (int)(troctave.Value + 1) ;   
+			// trkbzoom_Scroll restores the octave from oldoctpi.
+			oldoctpi =  octpi;
 		}
 
 		private void trbars_Scroll(object sender, EventArgs e)
