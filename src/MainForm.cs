@@ -41,7 +41,7 @@ namespace VelroZo
 		internal static int   GridOriginX    =     RhythmOriginX + 4;
 		internal static int   RhythmOriginY     =  358;
 		internal static int   widwo   =  400;
-		internal static int   RhythmGridHeight   =  150;
+		internal static int   RhythmGridHeight   =  176;   //  8 rows (linswo) of 22 pixels
 		internal static int   colpix  =   14;
 		internal static int   prewo   =   90;   //  Preview-Width
 		internal static int   colswo  =  128;   //  8 bars (Bars-Display maximum) of 16 Tics
@@ -72,6 +72,7 @@ namespace VelroZo
 
 		private Font myfont     =   new Font("Tahoma", 8);
 		private Font myfont7    =   new Font("Tahoma", 7);
+		private Font myfontkey  =   new Font("Verdana", 8);
 		private SolidBrush   sbblack   =   new SolidBrush(Color.Black);
 		private SolidBrush   sbivory   =   new SolidBrush(UiHelpers.color_input);
 		private SolidBrush   sbcontrol =   new SolidBrush(UiHelpers.color_control);
@@ -658,10 +659,13 @@ namespace VelroZo
 
 					FileStream thefile = new FileStream(runfile, FileMode.Open);
        				StreamReader rytin =  new StreamReader(thefile);
+					// A line that does not parse or fit throws out of the handler; finally still
+					// closes the file.
+					try
+					{
 					string rytrow =  "";
 					rytrow=  rytin.ReadLine();
-					// byte.Parse throws on a non-numeric or out-of-range first line; no handler
-					// here, so the exception leaves the file open.
+					// byte.Parse throws on a non-numeric or out-of-range first line.
 					barsdisplay  =  byte.Parse(rytrow);
 					// trbars is zero-based (0..7) while barsdisplay is 1..8; a value outside that
 					// range makes the TrackBar throw.
@@ -719,8 +723,12 @@ namespace VelroZo
 						}
 						l++;
 					}
+					}
+					finally
+					{
 					rytin.Close();  
 					thefile.Close();  
+					}
 					this.Refresh();
 			    }  // if file selected
 		}  // load
@@ -893,15 +901,14 @@ namespace VelroZo
 			// oldbpm.
 			if (!UiHelpers.isNaturalEntering(mkey))  tbspeed.Text =  "";
 			// Enter moves focus away, which raises LostFocus and applies the value.
-			if (mkey.Equals("Enter"))    trspeed.Select() ;
+			if (e.KeyCode == Keys.Enter)    trspeed.Select() ;
 		}
 
   		public void tbspeed_lf(Object sender, EventArgs e)
 		{
 			if (tbspeed.Text.Length <  1)  tbspeed.Text =  oldbpm.ToString();
-			// int.Parse throws on text that is not a whole number, for example one out of int
-			// range.
-			int newbpm =  int.Parse( tbspeed.Text);   
+			// Text that is not a whole number in int range gives 0, which falls back to oldbpm.
+			int newbpm;  int.TryParse( tbspeed.Text, out newbpm);   
 			if (newbpm >= trspeed.Minimum && newbpm <= trspeed.Maximum)
 			{
 				bpm =  (int)newbpm;
@@ -1015,13 +1022,12 @@ namespace VelroZo
 		private void f1_Click(System.Object sender, System.EventArgs e)
 		{
 			
-			// Screen position minus window origin; the extra 20 in y approximates the title bar,
-			// so hits are offset by the window frame.
-			int mx = ( (System.Windows.Forms.Control.MousePosition.X - this.Left) );
-			int my = ( (System.Windows.Forms.Control.MousePosition.Y - this.Top) -20 );
+			// The mouse position in the client area, whatever the size of the window frame.
+			int mx = this.PointToClient(System.Windows.Forms.Control.MousePosition).X;
+			int my = this.PointToClient(System.Windows.Forms.Control.MousePosition).Y;
 
 			// for {KEYBOARD}
-			int xpirel =  mx - (xpi+4);
+			int xpirel =  mx - xpi;
 			int ypirel =  my - ypi;
 
 			// Non-short-circuit & evaluates all four tests; the result is the same as &&.
@@ -1067,13 +1073,13 @@ namespace VelroZo
 			}
 
 			// for {RYTHM EDITOR}
-			int xworel =  mx - RhythmOriginX - 4;
+			int xworel =  mx - RhythmOriginX;
 			int yworel =  my - RhythmOriginY;
 			bool foundlin;
 			int li;
 
 			// The name column to the left of the grid: a click assigns lastdrum to that row.
-			if (xworel > 0 && xworel < prewo && yworel > 0 && yworel <= RhythmGridHeight) 
+			if (xworel > 0 && xworel < prewo && yworel > 0 && yworel < RhythmGridHeight) 
 			{  	
 				colwo =  (int)xworel / colpix;
 				linwo =  (int)yworel / linheiwo;
@@ -1083,11 +1089,9 @@ namespace VelroZo
 				if (!foundlin) drawrytlin(linwo); else MessageBox.Show("this rytm-sound is already set!", "Telmevan");
 			}
 			// Toggle-Rythms
-			if (xworel > prewo && xworel < widwo  &&  yworel > 0 && yworel <= RhythmGridHeight) 
+			if (xworel > prewo && xworel < widwo  &&  yworel > 0 && yworel < RhythmGridHeight) 
 			{  	
 				colwo =  (int)(xworel -prewo) / colpix;
-				// yworel up to 150 gives row 6 at most with 22-pixel rows, so row 7 cannot be
-				// clicked here.
 				linwo =  (int)yworel / linheiwo;
 				// Rows with no drum assigned cannot take hits.
 				if (rychoi[linwo] != 0) drawryttag(linwo, colwo);
@@ -1152,7 +1156,7 @@ namespace VelroZo
 		Graphics g  =  this.CreateGraphics();
 
 			// Overwritten in either branch below before it is used.
-			SolidBrush bru1 = new SolidBrush(sbback.Color);
+			SolidBrush bru1 = sbback;
 			// clear former Button-Symbol
 			if (xlastkey > 0)
 			{
@@ -1160,8 +1164,7 @@ namespace VelroZo
 				if (colorlastkey == 0) bru1 =  sbivory;
 				else bru1 =  	sbblack; 
 
-				ProgramTextBox.Text =  colorlastkey.ToString();
-				g.DrawString("o", new System.Drawing.Font("Verdana",8), bru1, xlastkey ,y7);
+				g.DrawString("o", myfontkey, bru1, xlastkey ,y7);
 			}
 
 			// Draw active Key
@@ -1170,7 +1173,7 @@ namespace VelroZo
 			if (blackkey == 0) bru1 =  sbblack;
 			else  bru1 =  sbivory;
 
-			g.DrawString("o", new System.Drawing.Font("Verdana",8), bru1, x7 ,y7);
+			g.DrawString("o", myfontkey, bru1, x7 ,y7);
 			g.Dispose();
 		}
 
@@ -1189,14 +1192,14 @@ namespace VelroZo
 		    if (skin == 1)
 			{
 			gpi.DrawImage(airloop, this.ClientRectangle);
-			airloop.Dispose();
 			}
 
 		    if (skin == 2)
 			{	
 			gpi.DrawImage(backgrou, this.ClientRectangle);
-			backgrou.Dispose();
 			}
+			airloop.Dispose();
+			backgrou.Dispose();
 
 			//Button Turn off Sounds
 			Image imaoff = new Bitmap(Path.Combine(progdir, "soundoff.bmp"));
@@ -1243,7 +1246,7 @@ namespace VelroZo
 					}
 				}  // switch
 				// An "o" marks every C.
-				if (c %12 == 0) gpi.DrawString("o", new Font("Verdana",8), sbblack, xpi+c*b ,ypi);
+				if (c %12 == 0) gpi.DrawString("o", myfontkey, sbblack, xpi+c*b ,ypi);
 			} // for
 		}
 

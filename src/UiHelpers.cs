@@ -40,10 +40,12 @@ namespace VelroZo
         // open fileselect
         public static string fileselect(string filter)
         {
-            OpenFileDialog bfil = new OpenFileDialog();
-            bfil.Filter = filter;
-            bfil.ShowDialog();
-            return bfil.FileName;
+            using (OpenFileDialog bfil = new OpenFileDialog())
+            {
+                bfil.Filter = filter;
+                bfil.ShowDialog();
+                return bfil.FileName;
+            }
         }
 
         /// <summary>
@@ -51,19 +53,23 @@ namespace VelroZo
         /// </summary>
         public static string fileselect()
         {
-            OpenFileDialog ofil = new OpenFileDialog();
-            ofil.Filter = "All Files|*.*";
-            ofil.ShowDialog();
-            return ofil.FileName;
+            using (OpenFileDialog ofil = new OpenFileDialog())
+            {
+                ofil.Filter = "All Files|*.*";
+                ofil.ShowDialog();
+                return ofil.FileName;
+            }
         }
 
         // save fileselect
         public static string savefileselect(string filter)
         {
-            SaveFileDialog bfil = new SaveFileDialog();
-            bfil.Filter = filter;
-            bfil.ShowDialog();
-            return bfil.FileName;
+            using (SaveFileDialog bfil = new SaveFileDialog())
+            {
+                bfil.Filter = filter;
+                bfil.ShowDialog();
+                return bfil.FileName;
+            }
         }
 
         /// <summary>
@@ -71,10 +77,12 @@ namespace VelroZo
         /// </summary>
         public static string savefileselect()
         {
-            SaveFileDialog ofil = new SaveFileDialog();
-            ofil.Filter = "All Files|*.*";
-            ofil.ShowDialog();
-            return ofil.FileName;
+            using (SaveFileDialog ofil = new SaveFileDialog())
+            {
+                ofil.Filter = "All Files|*.*";
+                ofil.ShowDialog();
+                return ofil.FileName;
+            }
         }
 
         // check if a key is just for entering a number
@@ -82,7 +90,8 @@ namespace VelroZo
         {
             // The leading and trailing spaces let each name be found by IndexOf, so a match always
             // sits at an index above 0.
-            string nn = " D0 D1 D2 D3 D4 D5 D6 D7 D8 D9 NumPad0 NumPad1 NumPad2 NumPad3 NumPad4 NumPad5 NumPad6 NumPad7 NumPad8 NumPad9 Left Right Up Down Delete Back Home End Enter F1 Escape ";
+            // Keys.Enter and Keys.Return share a value, so the Enter key may be named either way.
+            string nn = " D0 D1 D2 D3 D4 D5 D6 D7 D8 D9 NumPad0 NumPad1 NumPad2 NumPad3 NumPad4 NumPad5 NumPad6 NumPad7 NumPad8 NumPad9 Left Right Up Down Delete Back Home End Enter Return F1 Escape ";
             // Keys.ToString names are compared as substrings. "D5" matches, "D" is refused by the
             // length test, but a part like "Num" would still match.
             if ((s.Length > 1) && (nn.IndexOf(s) > 0)) { return true; };

@@ -12,8 +12,8 @@ namespace VelroZo
         // QuartzTypeLib-Objekt for MIDI- (and other) sounds
         internal static QuartzTypeLib.FilgraphManager grman = new QuartzTypeLib.FilgraphManagerClass();
         /// <summary>
-        /// The same DirectShow graph is reused for every file, so a new file must be stopped before
-        /// it is rendered.
+        /// A DirectShow graph plays every file rendered into it, so each new file gets a fresh
+        /// graph once the old one is stopped.
         /// </summary>
         internal static QuartzTypeLib.IMediaControl MediaControl=grman;
         internal static string lastmidnam = "";
@@ -35,6 +35,7 @@ namespace VelroZo
                 if (MediaControl != null) { MediaControl.Stop(); };
 
                 // render another midi file
+                MediaControl = grman = new QuartzTypeLib.FilgraphManagerClass();
                 MediaControl.RenderFile(finam);
                 // Remembering the name keeps repeated calls for the same file from rendering it
                 // again.
@@ -53,7 +54,7 @@ namespace VelroZo
             if (mimo == Midmod.stop) { midireplaying = false; MediaControl.Stop(); };
 
             // rewind it
-            if (mimo == Midmod.rewind) { MediaControl.Stop(); MediaControl.RenderFile(finam); midireplaying = true; MediaControl.Run(); };
+            if (mimo == Midmod.rewind) { MediaControl.Stop(); ((QuartzTypeLib.IMediaPosition)grman).CurrentPosition = 0; midireplaying = true; MediaControl.Run(); };
         }
     }
 }

@@ -76,6 +76,7 @@ public class Jobs : IDisposable
         Assert.Equal(new[] {
             "ProgramChange channel 0 program 18", "NoteOn channel 0 note 41 velocity 127",
             "NoteOff channel 0 note 41 velocity 127", "NoteOn channel 0 note 43 velocity 127" }, Ui.Played());
+        Assert.Equal("18", MainForm.ProgramTextBox.Text);
     }
 
     [Fact]
@@ -106,19 +107,19 @@ public class Jobs : IDisposable
         Assert.Equal("Cowbell", Ui.Control<TextBox>(form, "tbrytname").Text);
         Assert.Equal("NoteOn channel 9 note 56 velocity 127", Ui.Played().Last());
 
-        Ui.Click(form, 34 + 10, 358 + 6 * 22 + 5);
-        Assert.Equal(56, MainForm.rychoi[6]);
+        Ui.Click(form, 34 + 10, 358 + 7 * 22 + 5);
+        Assert.Equal(56, MainForm.rychoi[7]);
         string refusal = null;
         Ui.Dialog(() => Ui.Click(form, 34 + 10, 358 + 5 * 22 + 5), d => refusal = d.Text);
         Assert.Equal("Telmevan", refusal);
         Assert.Equal(46, MainForm.rychoi[5]);
 
-        Ui.Click(form, 125 + 3 * 14, 358 + 6 * 22 + 5);
-        Assert.Equal(1, MainForm.RhythmPattern[6, 3]);
-        Assert.Equal(Color.Red.ToArgb(), Ui.Paint(form).GetPixel(90 + 4 * 14 + 4, 358 + 6 * 22 + 8).ToArgb());
+        Ui.Click(form, 125 + 3 * 14, 358 + 7 * 22 + 5);
+        Assert.Equal(1, MainForm.RhythmPattern[7, 3]);
+        Assert.Equal(Color.Red.ToArgb(), Ui.Paint(form).GetPixel(90 + 4 * 14 + 4, 358 + 7 * 22 + 8).ToArgb());
         Assert.Equal("NoteOn channel 9 note 56 velocity 127", Ui.Played().Last());
-        Ui.Click(form, 125 + 3 * 14, 358 + 6 * 22 + 5);
-        Assert.Equal(0, MainForm.RhythmPattern[6, 3]);
+        Ui.Click(form, 125 + 3 * 14, 358 + 7 * 22 + 5);
+        Assert.Equal(0, MainForm.RhythmPattern[7, 3]);
         Assert.Equal("NoteOn channel 9 note 29 velocity 127", Ui.Played().Last());
     }
 
@@ -216,6 +217,11 @@ public class Jobs : IDisposable
 
         Ui.Dialog(() => Ui.Press(form, "btsave"), d => Ui.ChooseFile(d, again));
         Assert.Equal(File.ReadAllLines(file), File.ReadAllLines(again));
+
+        // A file that does not parse is refused, and left closed for the user to mend.
+        File.WriteAllText(file, "four");
+        Assert.ThrowsAny<FormatException>(() => Ui.Dialog(() => Ui.Press(form, "btload"), d => Ui.ChooseFile(d, file)));
+        File.WriteAllText(file, "4");
     }
 
     [Fact]
@@ -229,13 +235,19 @@ public class Jobs : IDisposable
         Ui.Press(form, "btstop");
         Ui.Press(form, "btrun");
         Ui.Press(form, "btrewind");
-        Assert.Equal(new[] { "media stop " + song, "media run " + song, "media stop " + song, "media run " + song }, Ui.Played());
+        Assert.Equal(new[] { "media stop " + song, "media run " + song, "media stop " + song, "media position 0 " + song, "media run " + song }, Ui.Played());
 
         Ui.Click(form, 12 + 9 * 13 + 1, 70);
         Assert.Equal(new[] { "media stop " + song, "ProgramChange channel 9 program 0", "NoteOn channel 9 note 36 velocity 127" }, Ui.Played());
 
         Ui.Dialog(() => Ui.Press(form, "btimp"), d => { });
         Assert.Empty(Ui.Played());
+
+        // Another file plays alone.
+        string other = Path.Combine(folder, "other.wav");
+        File.WriteAllText(other, "RIFF");
+        Ui.Dialog(() => Ui.Press(form, "btimp"), d => Ui.ChooseFile(d, other));
+        Assert.Equal("media run " + other, Ui.Played().Last());
     }
 
     [Fact]

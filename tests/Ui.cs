@@ -92,10 +92,10 @@ static class Ui
         Raise(bar, "OnScroll", EventArgs.Empty);
     }
 
-    /// <summary>A click on the form at the point that f1_Click reckons as (mx, my).</summary>
+    /// <summary>A click on the form at the point (mx, my) of its client area.</summary>
     public static void Click(Form form, int mx, int my)
     {
-        Cursor.Position = new Point(form.Left + mx, form.Top + my + 20);
+        Cursor.Position = form.PointToScreen(new Point(mx, my));
         Raise(form, "OnClick", EventArgs.Empty);
     }
 
