@@ -1023,8 +1023,9 @@ namespace VelroZo
 		{
 			
 			// The mouse position in the client area, whatever the size of the window frame.
-			int mx = this.PointToClient(System.Windows.Forms.Control.MousePosition).X;
-			int my = this.PointToClient(System.Windows.Forms.Control.MousePosition).Y;
+			Point mouse = this.PointToClient(System.Windows.Forms.Control.MousePosition);
+			int mx = mouse.X;
+			int my = mouse.Y;
 
 			// for {KEYBOARD}
 			int xpirel =  mx - xpi;
